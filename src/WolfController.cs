@@ -2,6 +2,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 
 public enum Direction {
+    Null    = -1,
     Front   = 0,
     Right,
     Back,
@@ -129,8 +130,8 @@ public class WolfController : MonoBehaviour {
             // them.
             if(Physics.Raycast(new Ray(wolfPos, moveVec), out hitInfo, Vector3.Distance(Vector3.zero, moveVec))) {
                 if(hitInfo.transform.gameObject.name == "Player") {
-                    // Only the Young form is attacked.
-                    if(playerCont.GetForm() == PlayerController.Form.Young) {
+                    // Only the Human form, the girl, is attacked.
+                    if(playerCont.GetForm() == PlayerController.Form.Human) {
                         wolfAnimator.SetTrigger("AttackTrg");
                         playerCont.Found();
                         foundWolfPos   = transform.position;
