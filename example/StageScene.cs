@@ -143,7 +143,8 @@ public static partial class Scenes
         bow.transform.localEulerAngles = new Vector3(0f, -90f, 0f);
         BowController bowCont = bow.AddComponent<BowController>();
         bowCont.shotInterval = 1.5f;
-        GameObject arrow = Obj("arrow", bow.transform, new Vector3(-2f, 1f, -3f));
+        // The template arrow waits under the floor, out of every trigger's reach; its copies fly from the bow.
+        GameObject arrow = Obj("arrow", bow.transform, new Vector3(-2f, -100f, -3f));
         bowCont.arrowCont = arrow.AddComponent<ArrowController>();
         BoxCollider arrowCollider = arrow.AddComponent<BoxCollider>();
         arrowCollider.isTrigger = true;

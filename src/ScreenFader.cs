@@ -10,7 +10,7 @@ public class ScreenFader : MonoBehaviour {
 	static ScreenFader instance = null;
 
 	//1フレームの不透明度変化
-	public float fadeSpeed = 0.05f;
+	const float fadeSpeed = 0.05f;
 
 	Image fadeImage;
 

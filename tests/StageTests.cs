@@ -35,9 +35,19 @@ public class StageTests : Play
     /// <summary>Taps an action button once it has grown out of the tree.</summary>
     void Press(string button)
     {
-        Assert.True(WaitFor(() => Obj(button) != null && Engine.GetObjects().Any(o => o.name == button && o.activeInHierarchy), 60));
+        Assert.True(WaitFor(() => Engine.GetObjects().Any(o => o.name == button && o.activeInHierarchy), 60));
         run.Wait(15);
         Tap(button);
+    }
+
+    /// <summary>The girl walks to the key and picks it up.</summary>
+    Transform PickUpKey()
+    {
+        StartStage();
+        WalkTo(-4f, 0f);
+        Press("Have");
+        run.Wait(2);
+        return Obj("Key").transform;
     }
 
     [Fact]
@@ -91,7 +101,7 @@ public class StageTests : Play
 
         run.Down(1, PadX, PadY);
         run.Move(1, PadX + 150f, PadY);
-        Assert.True(WaitFor(() => Obj("Dash") != null && Obj("Dash").activeInHierarchy, 60));
+        Assert.True(WaitFor(() => Engine.GetObjects().Any(o => o.name == "Dash" && o.activeInHierarchy), 60));
         run.Wait(15);
         Vector3 dashPos = Obj("Dash").transform.position;
         run.Down(2, dashPos.x, dashPos.y);
@@ -150,11 +160,7 @@ public class StageTests : Play
     [Fact]
     public void KeyIsCarriedSlowlyAndOpensTheDoorAtItsBase()
     {
-        StartStage();
-        Transform key = Obj("Key").transform;
-        WalkTo(-4f, 0f);
-        Press("Have");
-        run.Wait(2);
+        Transform key = PickUpKey();
         Assert.Equal("KeyHold", key.parent.name);
         Assert.True(Player.humanAnimator.GetBool("CarryFlg"));
 
@@ -174,11 +180,7 @@ public class StageTests : Play
     [Fact]
     public void ArrowHitDropsTheCarriedKeyAndSendsThePlayerBack()
     {
-        StartStage();
-        Transform key = Obj("Key").transform;
-        WalkTo(-4f, 0f);
-        Press("Have");
-        run.Wait(2);
+        Transform key = PickUpKey();
         WalkTo(-4f, -3f);
         Assert.True(WaitFor(() => key.parent.name == "KeyBase", 200));
         Assert.Equal(1, Count("se Damage "));
@@ -251,6 +253,7 @@ public class StageTests : Play
     public void ResultOpensTheRankingWithoutChallengeAndRetries()
     {
         ReachGoal();
+        WaitFor(() => Post("get_ranking.php", "stage", "1").StartsWith("Alice,"));
         Tap("ResultRanking");
         run.Wait(20);
         Assert.True(Get<RankingWindow>("Ranking").CheckShow());
