@@ -122,7 +122,7 @@ namespace UnityEngine
                 return new Vector3(Wrap(ax * Mathf.Rad2Deg), Wrap(ay * Mathf.Rad2Deg), Wrap(az * Mathf.Rad2Deg));
             }
         }
-        static float Wrap(float a) { a %= 360f; if (a < 0f) a += 360f; return a >= 359.9995f ? 0f : a; }
+        static float Wrap(float a) { a %= 360f; if (a < 0f) a += 360f; return a >= 359.9995f || a == 0f ? 0f : a; }
     }
 
     public static class Mathf
