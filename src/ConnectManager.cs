@@ -5,8 +5,8 @@ using System.Net.Http;
 using System.Threading.Tasks;
 
 /// <summary>
-/// Posts forms to the game server, one request under way per php name. Each answer, or each
-/// failure, is handed on once.
+/// Posts forms to the game server. For each php name only the newest request's answer, or its
+/// failure, is handed on, once.
 /// </summary>
 public class ConnectManager : MonoBehaviour {
 
@@ -22,11 +22,10 @@ public class ConnectManager : MonoBehaviour {
 	//失敗済み
 	HashSet<string> failList = new HashSet<string>();
 
+	//新しい通信は通信中のものと未読の結果を置き換える
 	public void Request(string php, Dictionary<string, string> values) {
-		CheckFinish(php);
-		if(requestList.ContainsKey(php)) {
-			return;
-		}
+		responseList.Remove(php);
+		failList.Remove(php);
 		requestList[php] = Post(url + php, values);
 	}
 

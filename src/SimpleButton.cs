@@ -33,7 +33,12 @@ public class SimpleButton : MonoBehaviour {
 			if(touchingFingerID == -1) { return; }
 		}
 
-		myTouchPhase = MultiTapManager.GetTouchFinger(touchingFingerID).entity.phase;
+		Touch touch = MultiTapManager.GetTouchFinger(touchingFingerID).entity;
+		myTouchPhase = touch.phase;
+		// A finger lifted outside the image counts as Canceled, not as a press.
+		if(myTouchPhase == TouchPhase.Ended && !CheckMyInPos(touch.position)) {
+			myTouchPhase = TouchPhase.Canceled;
+		}
 		// Ended is reported once; the finger is released with it.
 		if(myTouchPhase == TouchPhase.Ended || myTouchPhase == TouchPhase.Canceled) {
 			touchingFingerID = -1;

@@ -54,6 +54,44 @@ public class MenuTests : Play
     }
 
     [Fact]
+    public void TitleSavesTheBestTimesTheServerHoldsForTheSavedId()
+    {
+        StartServer();
+        Post("regist.php", "name", "Alice");
+        Post("update_hi_score.php", "id", "1", "stage", "2", "score", "42.5");
+        SaveManager.SaveName("Alice");
+        SaveManager.SaveID(1);
+        Engine.StartScene("Title");
+        WaitFor(() => ScreenFader.CheckShow());
+        run.Tap(640f, 400f);
+        Assert.True(WaitFor(() => Engine.sceneName == "StageSelect"));
+        Assert.Equal(42.5f, SaveManager.LoadBestTime(2));
+    }
+
+    [Fact]
+    public void TitleOptionButtonCountsOnlyAReleaseOnIt()
+    {
+        StartServer();
+        SaveManager.SaveName("Alice");
+        Engine.StartScene("Title");
+        WaitFor(() => ScreenFader.CheckShow());
+        Tap("OptionButton");
+        run.Wait(30);
+        Assert.True(Get<Title>("Canvas").optionWindow.CheckShow());
+        Assert.Equal(0, Count("se ButtonAction "));
+
+        Engine.StartScene("Title");
+        WaitFor(() => ScreenFader.CheckShow());
+        int enter = Count("se ButtonEnter ");
+        run.Down(1, 1210f, 650f);
+        run.Move(1, 640f, 400f);
+        run.Up(1);
+        Assert.False(Get<Title>("Canvas").optionWindow.CheckShow());
+        Assert.True(WaitFor(() => Engine.sceneName == "StageSelect"));
+        Assert.Equal(enter, Count("se ButtonEnter "));
+    }
+
+    [Fact]
     public void TitleOffersRetryWhenTheServerIsDown()
     {
         Scenes.url = "http://127.0.0.1:" + FreePort() + "/";
@@ -134,6 +172,21 @@ public class MenuTests : Play
     }
 
     [Fact]
+    public void AFailedRankingFetchNotifiesAndTheStageCanStillBeChallenged()
+    {
+        Scenes.url = "http://127.0.0.1:" + FreePort() + "/";
+        Engine.StartScene("StageSelect");
+        run.Wait(30);
+        Tap("Stage1/Open");
+        Assert.True(WaitFor(() => DialogManager.CheckShow()));
+        Assert.Equal("ランキング取得通信失敗通知", Text("DialogTitle"));
+        Tap("DialogOK");
+        run.Wait(20);
+        Tap("Challenge");
+        Assert.True(WaitFor(() => Engine.sceneName == "Stage1"));
+    }
+
+    [Fact]
     public void PetalsFallOnTheTitle()
     {
         SaveManager.SaveName("Alice");
@@ -192,23 +245,28 @@ public class MenuTests : Play
     }
 
     [Fact]
-    public void ConnectHandsEachAnswerAndEachFailureOnce()
+    public void ConnectHandsTheNewestAnswerAndEachFailureOnce()
     {
         StartServer();
+        Post("regist.php", "name", "Bob");
+        Post("regist.php", "name", "Carol");
+        Post("update_hi_score.php", "id", "1", "stage", "1", "score", "80");
+        Post("update_hi_score.php", "id", "2", "stage", "2", "score", "70");
         ConnectManager connect = new GameObject("Connect").AddComponent<ConnectManager>();
         connect.url = Scenes.url;
-        var form = new System.Collections.Generic.Dictionary<string, string> { { "name", "Alice" } };
-        connect.Request("regist.php", form);
-        connect.Request("regist.php", form);
+        connect.Request("get_ranking.php", new System.Collections.Generic.Dictionary<string, string> { { "stage", "1" } });
+        connect.Request("get_ranking.php", new System.Collections.Generic.Dictionary<string, string> { { "stage", "2" } });
         CSVData data = null;
         for (int i = 0; i < 500 && data == null; i++) {
             System.Threading.Thread.Sleep(10);
-            data = connect.GetResponse("regist.php");
+            data = connect.GetResponse("get_ranking.php");
         }
-        Assert.Equal(1, data.GetInteger(0, 0));
-        Assert.Null(data.GetString(0, 1));
-        Assert.Null(connect.GetResponse("regist.php"));
-        Assert.Equal("", Post("get_id_data.php", "id", "2"));
+        Assert.Equal("Carol", data.GetString(0, 0));
+        Assert.Null(data.GetString(5, 0));
+        System.Threading.Thread.Sleep(100);
+        Assert.Null(connect.GetResponse("get_ranking.php"));
+
+        var form = new System.Collections.Generic.Dictionary<string, string> { { "name", "Alice" } };
 
         connect.url = "http://127.0.0.1:" + FreePort() + "/";
         connect.Request("regist.php", form);

@@ -86,8 +86,15 @@ public class StageTests : Play
         run.Move(2, 1000f, 300f);
         run.Up(2);
         Assert.InRange(Player.cameraCont.transform.eulerAngles.y, 39f, 41f);
-        WalkTo(0f, 0f);
-        Assert.InRange(Pos.z, -0.2f, 0.2f);
+        // The same tilt now walks along the camera's new facing.
+        Vector3 from = Pos;
+        run.Down(1, PadX, PadY);
+        run.Move(1, PadX, PadY + 150f);
+        run.Wait(60);
+        run.Up(1);
+        Vector3 d = Pos - from;
+        Assert.InRange(Math.Atan2(d.x, d.z) * Mathf.Rad2Deg, 38f, 42f);
+        Assert.InRange(d.magnitude, 2.5f, 3.2f);
     }
 
     [Fact]
@@ -222,12 +229,13 @@ public class StageTests : Play
     }
 
     /// <summary>A registered player runs through the jewels to the goal.</summary>
-    void ReachGoal()
+    void ReachGoal(Action setup = null)
     {
         StartServer();
         Post("regist.php", "name", "Alice");
         SaveManager.SaveID(1);
         SaveManager.SaveName("Alice");
+        if (setup != null) setup();
         StartStage();
         WalkTo(0f, 12f);
         run.Wait(30);
@@ -247,6 +255,49 @@ public class StageTests : Play
         Assert.Contains("ad", Lines());
         Assert.True(WaitFor(() => Post("get_ranking.php", "stage", "1").StartsWith("Alice,")));
         Assert.Equal(new Vector3(0f, 0f, 12f), Pos);
+    }
+
+    [Fact]
+    public void ASlowerFinishKeepsTheBest()
+    {
+        ReachGoal(() => {
+            Post("update_hi_score.php", "id", "1", "stage", "1", "score", "2.5");
+            SaveManager.SaveBestTime(1, 2.5f);
+        });
+        Assert.Equal(2.5f, SaveManager.LoadBestTime(1));
+        Assert.Equal("00:02.50", Text("HiScore"));
+        Assert.Matches("^00:0[345]\\.", Text("Score"));
+        System.Threading.Thread.Sleep(100);
+        Assert.StartsWith("Alice,2.5\n", Post("get_ranking.php", "stage", "1"));
+    }
+
+    [Fact]
+    public void ClearingAnEarlierStageLowersNoProgressAndSelectGoesBack()
+    {
+        ReachGoal(() => SaveManager.SaveClearState(2));
+        Tap("ResultSelect");
+        Assert.True(WaitFor(() => Engine.sceneName == "StageSelect"));
+        run.Wait(30);
+        Assert.True(Obj("Stage2/Clear").activeInHierarchy);
+        Assert.False(Engine.GetObjects().Any(o => o.activeInHierarchy && o.name == "Lock" && o.transform.parent.name == "Stage3"));
+    }
+
+    [Fact]
+    public void AFailedHiScoreSendAsksAndYesSendsAgain()
+    {
+        Scenes.url = "http://127.0.0.1:" + FreePort() + "/";
+        SaveManager.SaveID(1);
+        SaveManager.SaveName("Alice");
+        StartStage();
+        WalkTo(0f, 12f);
+        Assert.True(WaitFor(() => DialogManager.CheckShow()));
+        Assert.Equal("ハイスコア更新通信失敗", Text("DialogTitle"));
+
+        StartServer();
+        Post("regist.php", "name", "Alice");
+        Get<ConnectManager>("Connect").url = Scenes.url;
+        Tap("DialogYes");
+        Assert.True(WaitFor(() => Post("get_ranking.php", "stage", "1").StartsWith("Alice,")));
     }
 
     [Fact]

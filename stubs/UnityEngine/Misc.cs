@@ -157,12 +157,11 @@ namespace UnityEngine
         }
     }
 
-    /// <summary>Draws nothing; it only knows whether it plays.</summary>
+    /// <summary>Draws nothing.</summary>
     public class ParticleSystem : Component
     {
-        public bool isPlaying { get; private set; }
-        public void Play() { isPlaying = true; }
-        public void Stop() { isPlaying = false; }
+        public void Play() { }
+        public void Stop() { }
     }
 
     public class Camera : Behaviour { }
@@ -170,8 +169,7 @@ namespace UnityEngine
     public class Texture2D : Object
     {
         public int width { get; private set; }
-        public int height { get; private set; }
-        public Texture2D(int width, int height) { this.width = width; this.height = height; }
+        public Texture2D(int width, int height) { this.width = width; }
     }
 
     /// <summary>Blank art: a sprite is only its texture's size.</summary>

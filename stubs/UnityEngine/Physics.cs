@@ -31,14 +31,14 @@ namespace UnityEngine
 
     public class SphereCollider : Collider
     {
-        public float radius { get; set; } = 0.5f;
+        public float radius { get; } = 0.5f;
         internal override Vector3 GetHalfSize() { return Vector3.one * radius; }
     }
 
     public class CapsuleCollider : Collider
     {
-        public float radius { get; set; } = 0.5f;
-        public float height { get; set; } = 2f;
+        public float radius { get; } = 0.5f;
+        public float height { get; } = 2f;
         internal override Vector3 GetHalfSize() { return new Vector3(radius, Math.Max(radius, height * 0.5f), radius); }
     }
 
