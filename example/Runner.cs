@@ -84,9 +84,7 @@ public class Runner
         List<string> lines = new List<string>();
         foreach (GameObject go in Engine.GetObjects()) {
             if (!go.activeInHierarchy || !go.name.Contains(text)) continue;
-            string path = go.name;
-            for (Transform p = go.transform.parent; p != null; p = p.parent) path = p.name + "/" + path;
-            string line = path + " " + go.transform.position;
+            string line = PathOf(go) + " " + go.transform.position;
             Text label = go.GetComponent<Text>();
             if (label != null) line += " \"" + label.text.Replace("\n", "\\n") + "\"";
             Image image = go.GetComponent<Image>();
@@ -94,6 +92,14 @@ public class Runner
             lines.Add(line);
         }
         return string.Join("\n", lines);
+    }
+
+    /// <summary>The object's name under its parents' names, e.g. "Stage1/Open".</summary>
+    public static string PathOf(GameObject go)
+    {
+        string path = go.name;
+        for (Transform p = go.transform.parent; p != null; p = p.parent) path = p.name + "/" + path;
+        return path;
     }
 
     /// <summary>Runs one command line.</summary>

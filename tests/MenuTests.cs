@@ -94,7 +94,7 @@ public class MenuTests : Play
     [Fact]
     public void TitleOffersRetryWhenTheServerIsDown()
     {
-        Scenes.url = "http://127.0.0.1:" + FreePort() + "/";
+        Scenes.url = NoServerUrl();
         SaveManager.SaveName("Alice");
         Engine.StartScene("Title");
         WaitFor(() => ScreenFader.CheckShow());
@@ -174,7 +174,7 @@ public class MenuTests : Play
     [Fact]
     public void AFailedRankingFetchNotifiesAndTheStageCanStillBeChallenged()
     {
-        Scenes.url = "http://127.0.0.1:" + FreePort() + "/";
+        Scenes.url = NoServerUrl();
         Engine.StartScene("StageSelect");
         run.Wait(30);
         Tap("Stage1/Open");
@@ -267,8 +267,7 @@ public class MenuTests : Play
         Assert.Null(connect.GetResponse("get_ranking.php"));
 
         var form = new System.Collections.Generic.Dictionary<string, string> { { "name", "Alice" } };
-
-        connect.url = "http://127.0.0.1:" + FreePort() + "/";
+        connect.url = NoServerUrl();
         connect.Request("regist.php", form);
         bool failFlg = false;
         for (int i = 0; i < 500 && !failFlg; i++) {

@@ -30,7 +30,7 @@ public abstract class Play : IDisposable
     }
 
     /// <summary>A free port of this machine, where nothing listens yet.</summary>
-    protected static int FreePort()
+    static int FreePort()
     {
         TcpListener l = new TcpListener(System.Net.IPAddress.Loopback, 0);
         l.Start();
@@ -38,6 +38,9 @@ public abstract class Play : IDisposable
         l.Stop();
         return port;
     }
+
+    /// <summary>An address of this machine where no server listens, so every request fails.</summary>
+    protected static string NoServerUrl() { return "http://127.0.0.1:" + FreePort() + "/"; }
 
     protected void StartServer()
     {
@@ -57,9 +60,8 @@ public abstract class Play : IDisposable
 
     protected static GameObject Obj(string path)
     {
-        return Engine.GetObjects().First(o => o.activeInHierarchy && (PathOf(o) == path || PathOf(o).EndsWith("/" + path)));
+        return Engine.GetObjects().First(o => o.activeInHierarchy && (Runner.PathOf(o) == path || Runner.PathOf(o).EndsWith("/" + path)));
     }
-    static string PathOf(GameObject o) { return o.transform.parent == null ? o.name : PathOf(o.transform.parent.gameObject) + "/" + o.name; }
     protected static T Get<T>(string path) where T : class { return Obj(path).GetComponent<T>(); }
 
     protected void Tap(string path)

@@ -285,7 +285,7 @@ public class StageTests : Play
     [Fact]
     public void AFailedHiScoreSendAsksAndYesSendsAgain()
     {
-        Scenes.url = "http://127.0.0.1:" + FreePort() + "/";
+        Scenes.url = NoServerUrl();
         SaveManager.SaveID(1);
         SaveManager.SaveName("Alice");
         StartStage();

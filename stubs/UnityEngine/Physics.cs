@@ -70,7 +70,7 @@ namespace UnityEngine
 
         internal static void Clear() { overlapList.Clear(); }
 
-        static IEnumerable<Collider> GetLive() { return Engine.components.OfType<Collider>().Where(c => c.CheckLive()).ToList(); }
+        static List<Collider> GetLive() { return Engine.components.OfType<Collider>().Where(c => c.CheckLive()).ToList(); }
 
         /// <summary>The nearest collider the ray enters within maxDistance; one it starts inside is passed over.</summary>
         public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance)
@@ -117,7 +117,7 @@ namespace UnityEngine
             foreach (Rigidbody body in Engine.components.OfType<Rigidbody>().ToList()) {
                 if (body.gameObject.activeInHierarchy) body.transform.position += body.velocity * Time.deltaTime;
             }
-            List<Collider> live = GetLive().ToList();
+            List<Collider> live = GetLive();
             HashSet<(Collider, Collider)> nowList = new HashSet<(Collider, Collider)>();
             for (int i = 0; i < live.Count; i++) {
                 for (int j = i + 1; j < live.Count; j++) {
