@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
+using System.Globalization;
 
 /// <summary>
 /// The first frame the player is inside the goal rectangle records the time, saves any best time
@@ -161,11 +162,9 @@ public class GoalManager : MonoBehaviour {
 	void UpdateHiScore()
 	{
 		Dictionary<string, string> values = new Dictionary<string, string>();
-		// Concatenating with string.Empty converts the value with ToString, so goalTime uses
-		// current-culture float formatting.
 		values.Add("id", string.Empty + SaveManager.LoadID());
 		values.Add("stage",  string.Empty + gameScene.stageID);
-		values.Add("score", string.Empty + goalTime);
+		values.Add("score", goalTime.ToString(CultureInfo.InvariantCulture));
 		connect.Request("update_hi_score.php", values);
 
 		// The local best is saved when the request is sent, whatever the server replies.

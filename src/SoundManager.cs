@@ -66,8 +66,7 @@ public sealed class SoundManager : MonoBehaviour {
 
 		//音量設定が変化したときのみ確認音を再生
 		if (seVolume != setVolume) {
-			// The confirmation sound still plays at the old SE volume, because seVolume is
-			// assigned after this call.
+			seVolume = setVolume;
 			PlaySE ("ButtonEnter");
 		}
 		seVolume = setVolume;

@@ -90,8 +90,7 @@ public class WolfController : MonoBehaviour {
             }
         }
         else {
-            // Snaps to the point once within moveSpeed so the wolf cannot overshoot, then wraps to
-            // the first point.
+            // Snaps to the point once within moveSpeed, then wraps to the first point.
             if(Vector3.Distance(Vector3.zero, movePointList[destPosID]-transform.position) <= moveSpeed) {
                 transform.position = movePointList[destPosID];
                 ++destPosID;
@@ -102,8 +101,8 @@ public class WolfController : MonoBehaviour {
                 return;
             }
             // Walks forward 0.04 per frame along its facing, which StartRotate has aimed at the
-            // point.
-            transform.Translate(0.0f,0.0f,0.04f);
+            // point, and stops on the point so the wolf cannot overshoot.
+            transform.Translate(0.0f,0.0f,Mathf.Min(0.04f, Vector3.Distance(transform.position, movePointList[destPosID])));
         }
     }
 

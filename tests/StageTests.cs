@@ -217,6 +217,17 @@ public class StageTests : Play
     }
 
     [Fact]
+    public void ASlowWolfStillTurnsAtItsPatrolPoints()
+    {
+        Engine.StartScene("Stage1");
+        WolfController wolf = Get<WolfController>("Wolf");
+        wolf.moveSpeed = 0.01f;
+        wolf.movePointList[1] = new Vector3(0f, 0f, -10.5f);
+        run.Wait(900);
+        Assert.InRange(wolf.transform.position.z, -10.6f, -8.9f);
+    }
+
+    [Fact]
     public void WolfLeavesTheFoxAlone()
     {
         StartStage();
