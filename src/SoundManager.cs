@@ -69,7 +69,6 @@ public sealed class SoundManager : MonoBehaviour {
 			seVolume = setVolume;
 			PlaySE ("ButtonEnter");
 		}
-		seVolume = setVolume;
 
 
 	}

@@ -91,7 +91,8 @@ public class WolfController : MonoBehaviour {
         }
         else {
             // Snaps to the point once within moveSpeed, then wraps to the first point.
-            if(Vector3.Distance(Vector3.zero, movePointList[destPosID]-transform.position) <= moveSpeed) {
+            float distance = Vector3.Distance(Vector3.zero, movePointList[destPosID]-transform.position);
+            if(distance <= moveSpeed) {
                 transform.position = movePointList[destPosID];
                 ++destPosID;
                 if(destPosID>=movePointList.Length) {
@@ -102,7 +103,7 @@ public class WolfController : MonoBehaviour {
             }
             // Walks forward 0.04 per frame along its facing, which StartRotate has aimed at the
             // point, and stops on the point so the wolf cannot overshoot.
-            transform.Translate(0.0f,0.0f,Mathf.Min(0.04f, Vector3.Distance(transform.position, movePointList[destPosID])));
+            transform.Translate(0.0f,0.0f,Mathf.Min(0.04f, distance));
         }
     }
 
