@@ -78,9 +78,9 @@ public class PetalController : MonoBehaviour
 
         // The sideways drift is largest at 90 degrees and shrinks away from it, e.g. 90 gives 30,
         // 60 gives 0 and 120 gives 0.
-        float angs = 30f - Mathf.Abs(Mathf.Abs(angle) - 90f); //30
+        float drift = 30f - Mathf.Abs(Mathf.Abs(angle) - 90f); //30
 
-        transform.Translate(0, -angs * 0.1f, 0);
+        transform.Translate(0, -drift * 0.1f, 0);
         transform.position += Vector3.down;
 	}
 }

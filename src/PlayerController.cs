@@ -501,9 +501,9 @@ public class PlayerController : MonoBehaviour
         switch (form)
         {
             case Form.Human:
-                AnimatorStateInfo hineObj = humanAnimator.GetCurrentAnimatorStateInfo(0);
+                AnimatorStateInfo state = humanAnimator.GetCurrentAnimatorStateInfo(0);
                 // At 80% of the Damage clip the player goes back to the respawn panel.
-                if (hineObj.IsName("Damage") && hineObj.normalizedTime >= 0.8f)
+                if (state.IsName("Damage") && state.normalizedTime >= 0.8f)
                 {
                     humanAnimator.speed = 1f;
 
@@ -515,8 +515,8 @@ public class PlayerController : MonoBehaviour
                 }
                 break;
             case Form.Fox:
-                hineObj = foxAnimator.GetCurrentAnimatorStateInfo(0);
-                if (hineObj.IsName("Damage") && hineObj.normalizedTime >= 0.8f)
+                state = foxAnimator.GetCurrentAnimatorStateInfo(0);
+                if (state.IsName("Damage") && state.normalizedTime >= 0.8f)
                 {
                     foxAnimator.speed = 1f;
 
