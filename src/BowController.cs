@@ -23,7 +23,7 @@ public class BowController : MonoBehaviour {
 		// rate. shotInterval must be above 0 or this loop never ends.
 		while (deltaTime >= shotInterval) {
 
-			GameObject arrowClone = Instantiate (arrowCont.gameObject) as GameObject;
+			GameObject arrowClone = Instantiate (arrowCont.gameObject);
 			arrowClone.name = "arrow";
 			// Parented to the bow so each arrow takes the bow's facing, and spawned 1 unit above
 			// it.

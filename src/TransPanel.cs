@@ -22,7 +22,7 @@ public class TransPanel : MonoBehaviour {
         Vector3 movePos = new Vector3();
         for(int i=0; i<panelNum.y; ++i) {
             for(int j=0; j<panelNum.x; ++j) {
-                GameObject objGO = (GameObject)Instantiate(beginPanelGO);
+                GameObject objGO = Instantiate(beginPanelGO);
                 movePos.x = j*2;
                 movePos.z = i*2;
                 objGO.transform.position = beginPanelGO.transform.position+movePos;
