@@ -192,8 +192,7 @@ public class RankingWindow : MonoBehaviour
     void OpenBegin(int stageID, bool showChallengeFlg)
     {
         Dictionary<string, string> sendData = new Dictionary<string, string>();
-        string stage = "" + stageID;
-        sendData.Add("stage", stage);
+        sendData.Add("stage", "" + stageID);
         // The request is sent at open, so the rows may update during or after the opening
         // animation.
         connect.Request("get_ranking.php", sendData);

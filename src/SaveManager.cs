@@ -4,12 +4,10 @@ using System;
 public sealed class SaveManager {
 
     public static bool CheckName() {
-        string tmpStr = PlayerPrefs.GetString("name", "[[null]]");
-        return tmpStr != "[[null]]" ? true : false;
+        return PlayerPrefs.GetString("name", "[[null]]") != "[[null]]";
     }
     public static bool CheckID() {
-        int     tmpInt = PlayerPrefs.GetInt("id", -1);
-        return tmpInt != -1 ? true : false;
+        return PlayerPrefs.GetInt("id", -1) != -1;
     }
     public static void SaveName(String saveName) {
         PlayerPrefs.SetString("name", saveName);

@@ -54,13 +54,8 @@ public class XZ2DCircleCollider : MonoBehaviour {
 	//判定を取りたい座標が内部にあるか？を指定された精度で判定
 	public bool JudgeMyInPos(Vector3 judgePos)
 	{
-		
-		bool result = false;
 
 		//内部判定
-		result = Judge.CircleInPositionXZ (xzPos, judgeRad, judgePos);
-
-		//戻り値を返して終了
-		return result;
+		return Judge.CircleInPositionXZ (xzPos, judgeRad, judgePos);
 	}
 }

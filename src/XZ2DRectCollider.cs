@@ -44,12 +44,7 @@ public class XZ2DRectCollider : MonoBehaviour {
 	public bool JudgeMyInPos(Vector3 judgePos)
 	{
 
-		bool result = false;
-
 		//内部判定
-		result = Judge.RectInPositionXZ (judgeRect, judgePos);
-
-		//戻り値を返して終了
-		return result;
+		return Judge.RectInPositionXZ (judgeRect, judgePos);
 	}
 }
