@@ -16,10 +16,10 @@ public class CameraController : MonoBehaviour {
 	//注視スプライトを出現させれる矩形の中にタップ情報が存在したら、スプライトを出現する処理
 	//範囲は、インスペクター上からUV座標を指定することで行う。
 	
-	//DLのUV座標（左下座標）
+	//LDのUV座標（左下座標）
 	[SerializeField]private Vector2 contJudgeRectUVPosLD;
 
-	//DRAのUV座標（右上座標）
+	//RUのUV座標（右上座標）
 	[SerializeField]private Vector2 contJudgeRectUVPosRU;
 	
 	//上記UV指定から作成されたRect
@@ -71,7 +71,7 @@ public class CameraController : MonoBehaviour {
 		//まだ操作している指が見つかっていないなら
 		if (contFingerID == -1) {
 
-			//操作している指を理符検索
+			//操作している指を検索
 			contFingerID = MultiTapManager.CheckTouchPhase(TouchPhase.Began, contJudgeRect);
 
 		}

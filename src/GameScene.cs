@@ -186,9 +186,6 @@ public class GameScene : MonoBehaviour {
 
 			//カウント画像を透明化
 			for (int i = 0; i < countImage.Length; i++) {
-				// From -4 to 0 the count is the whole seconds left. For example, -2.3 gives count
-				// 2 and effect ratio 0.3. Image 0 is the GO image, which fades by 0.1 alpha per
-				// frame after the start.
 				countImage [i].enabled = false;
 			}
 
@@ -197,6 +194,9 @@ public class GameScene : MonoBehaviour {
 		//カウント中
 		else if (deltaTime < 0f) 
 		{
+			// From -4 to 0 the count is the whole seconds left. For example, -2.3 gives count
+			// 2 and effect ratio 0.3. Image 0 is the GO image, which fades by 0.1 alpha per
+			// frame after the start.
 
 			//いまのカウント数を代入
 			int count = (int)(-deltaTime);
@@ -216,7 +216,7 @@ public class GameScene : MonoBehaviour {
 				else
 				{
 
-					//ショミ
+					//321
 					SoundManager.PlaySE ("ButtonEnter");
 				}
 

@@ -21,7 +21,7 @@ public class KeyController : MonoBehaviour {
 	//もってかなあかん
 	public XZ2DRectCollider destKeyBase = null;
 
-	//ドアのAninmator
+	//ドアのAnimator
 	public Animator doorAnimator = null;
 
 
