@@ -44,6 +44,6 @@ public static class MultiTapManager {
 
 	//フェーズ比較 (nullは不一致)
 	public static bool EqualPhase(TouchPhase? checkPhase, TouchPhase phase) {
-		return checkPhase != null && checkPhase == phase;
+		return checkPhase == phase;
 	}
 }

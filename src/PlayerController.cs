@@ -304,7 +304,7 @@ public class PlayerController : MonoBehaviour
             //押すボタンを表示する
             buttonID = ActionButton.ID.Push;
             TouchPhase? phase = actionButton.GetActionButtonPhase(ActionButton.ID.Push);
-            if (phase != null && phase == TouchPhase.Ended)
+            if (MultiTapManager.EqualPhase(phase, TouchPhase.Ended))
             {
                 moveCubeTrans = hit.transform;
                 moveCubeOldPos = moveCubeTrans.position;
@@ -430,7 +430,7 @@ public class PlayerController : MonoBehaviour
             if (keyContList[i].CheckCanHave(this))
             {
                 TouchPhase? phase = actionButton.GetActionButtonPhase(ActionButton.ID.Have);
-                if (phase != null && phase == TouchPhase.Ended)
+                if (MultiTapManager.EqualPhase(phase, TouchPhase.Ended))
                 {
                     keyContList[i].HaveKey(this);
                 }
@@ -439,7 +439,7 @@ public class PlayerController : MonoBehaviour
             else if (keyContList[i].CheckCanOpen(this))
             {
                 TouchPhase? phase = actionButton.GetActionButtonPhase(ActionButton.ID.Open);
-                if (phase != null && phase == TouchPhase.Ended)
+                if (MultiTapManager.EqualPhase(phase, TouchPhase.Ended))
                 {
                     keyContList[i].OpenKey(this);
                 }
@@ -448,7 +448,7 @@ public class PlayerController : MonoBehaviour
             else if (keyContList[i].CheckCanPut())
             {
                 TouchPhase? phase = actionButton.GetActionButtonPhase(ActionButton.ID.Put);
-                if (phase != null && phase == TouchPhase.Ended)
+                if (MultiTapManager.EqualPhase(phase, TouchPhase.Ended))
                 {
                     keyContList[i].PutKey(this);
                 }
